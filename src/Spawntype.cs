@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Spawntype {
+	Sequential,
+	Pathed,
+	Distributed,
+	Fixed
+}
