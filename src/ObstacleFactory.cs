@@ -453,7 +453,7 @@ public class ObstacleFactory : MonoBehaviour
 	
 	private void SpawnObject(ObjectType type, int positionIndex)//positionIndex from 1 to 8
 	{
-		if(type != ObjectType.None)
+		if(type != ObjectType.Hole)
 		{
 			GameObject go = ObstaclePool.GetObject(type);
 			go.transform.position = localTransform.position;
