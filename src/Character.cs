@@ -62,6 +62,7 @@ public class Character : MonoBehaviour
     {
         localTransform = originalTransform;
         startDateTime = DateTime.Now;
+        HighscoreHelper.ResetScore();
     }
 
     void Update ()
@@ -123,6 +124,7 @@ public class Character : MonoBehaviour
                     // change the animation.
                     StopAllCoroutines();
                     HasRocket = false;
+                    currentScoreMultiplier = 1;
                     if (HasHelmet)
                     {
                         characterAnimation.Play("Helmet", PlayMode.StopAll);

@@ -237,8 +237,8 @@ public class GUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Order matters: the score is shown and submitted before ResetScore clears it. The crash sound
-    /// is delayed so it plays after the panel starts to come in.
+    /// The score is kept until the next run starts, so the game-over panel can share it. The crash
+    /// sound is delayed so it plays after the panel starts to come in.
     /// </summary>
     public void TriggerGameOver()
     {
@@ -254,8 +254,6 @@ public class GUIController : MonoBehaviour
         high.text = HighscoreHelper.HighestScore.ToString();
 
         HighscoreHelper.SubmitHighscore(HighscoreHelper.TotalScore);
-
-        HighscoreHelper.ResetScore();
     }
 
     private IEnumerator PlayCrashAfter( float seconds )
