@@ -9,7 +9,7 @@ namespace UnityEngine
 	public class Object
 	{
 		private static int nextId;
-		internal readonly int id = ++nextId;
+		internal int id = ++nextId;
 		internal bool destroyed;
 		private string objectName = string.Empty;
 
@@ -97,6 +97,7 @@ namespace UnityEngine
 					continue;
 				}
 				Component cc = (Component)c.MemberwiseClone();
+				cc.id = ++nextId;
 				cc.Cloned();
 				copy.components.Add(cc);
 				map[c] = cc;
