@@ -59,9 +59,9 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>Boots and plays from the menu into the Main level.</summary>
-	protected void StartGame()
+	protected void StartGame(string tracker = "http://127.0.0.1:9/API/v0.1/")
 	{
-		Boot();
+		Boot(tracker);
 		Do("run 2", "click StartButton", "click PlayButton", "run 1");
 	}
 

@@ -188,4 +188,40 @@ public class PlayTests : GameTest
 		Assert.True(Find("Cloud 0").transform.position.y > -30);
 		Assert.Null(Find("BigCloud"));
 	}
+
+	[Fact]
+	public void FacebookAfterGameOverSharesTheScoreOfTheRunJustEnded()
+	{
+		StartGame();
+		StepAside();
+		Do("run 60");
+		Hit(ObjectType.NormalBlade);
+		int score = HighscoreHelper.TotalScore;
+		Assert.True(score > 0);
+		Do("click FacebookButton");
+		Assert.Contains("\"Ha! I just scored " + score + " in Jimmy Pataya! Beat THAT!\"", Said());
+	}
+
+	[Fact]
+	public void ARunStartedAfterPauseAndMenuHasTimeRunningAndAScoreFromZero()
+	{
+		StartGame();
+		Do("run 60", "click PauseButton", "click IngameMenuButton", "run 1", "click StartButton", "click PlayButton", "run 1");
+		Assert.Equal(1, Time.timeScale);
+		Assert.InRange(HighscoreHelper.TotalScore, 0, 1);
+	}
+
+	[Fact]
+	public void ARocketLostToABladeTakesItsScoreRateWithIt()
+	{
+		StartGame();
+		StepAside();
+		Do("run 90");
+		Hit(ObjectType.SpeedUp);
+		Do("run 40");
+		Hit(ObjectType.NormalBlade);
+		Assert.Equal("HUDPanel", Panel);
+		Assert.Equal(1f, ObstacleFactory.SpeedMultiplier);
+		Assert.InRange(PointsPerSecond() / ObstacleFactory.GlobalSpeed, 0.8f, 1.2f);
+	}
 }
