@@ -44,12 +44,15 @@ public static class Program
 
 	public static void Execute(string line)
 	{
+		if (line.TrimStart().StartsWith("#"))
+		{
+			return;
+		}
 		string[] words = line.Trim().Split(' ', 2);
 		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
 		switch (words[0])
 		{
 		case "":
-		case "#":
 			break;
 		case "run":
 			Engine.Run(int.Parse(rest));

@@ -421,7 +421,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return eulerAngles; }
-			set { eulerAngles = value; }
 		}
 
 		public Transform parent

@@ -30,11 +30,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return from + (to - from) * t;
 		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
 	}
 
 	public struct Vector2

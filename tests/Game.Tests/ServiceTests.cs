@@ -86,32 +86,31 @@ public class ServiceTests : GameTest
 		}
 	}
 
+	/// <summary>Posts a status through a new TwitterClient, then runs frames until its object is gone or five seconds pass.</summary>
+	static TwitterClient Tweeted()
+	{
+		TwitterClient client = new GameObject("TwitterClient").AddComponent<TwitterClient>();
+		client.MakeRequest("jimmy", "secret", "falling");
+		for (int i = 0; i < 500 && client != null; i++)
+		{
+			Engine.Step();
+			Thread.Sleep(10);
+		}
+		return client;
+	}
+
 	[Fact]
 	public void TwitterClientPostsWithBasicAuthorizationKeepsTheLoginAndGoesAwayOnceDone()
 	{
 		using (Service service = new Service())
 		{
 			WWW.Redirect = service.Url;
-			TwitterClient client = new GameObject("TwitterClient").AddComponent<TwitterClient>();
-			client.MakeRequest("jimmy", "secret", "falling");
-			for (int i = 0; i < 500 && client != null; i++)
-			{
-				Engine.Step();
-				Thread.Sleep(10);
-			}
-			Assert.True(client == null);
+			Assert.True(Tweeted() == null);
 			Assert.Equal("POST /1/statuses/update.xml status=falling Basic amltbXk6c2VjcmV0", service.Awaited("statuses"));
 			Assert.Equal("jimmy", PlayerPrefs.GetString("twitter_username"));
 			Assert.Equal("secret", PlayerPrefs.GetString("twitter_password"));
 		}
 		WWW.Redirect = "http://127.0.0.1:9/";
-		TwitterClient failing = new GameObject("TwitterClient").AddComponent<TwitterClient>();
-		failing.MakeRequest("jimmy", "secret", "falling");
-		for (int i = 0; i < 500 && failing != null; i++)
-		{
-			Engine.Step();
-			Thread.Sleep(10);
-		}
-		Assert.True(failing == null);
+		Assert.True(Tweeted() == null);
 	}
 }
