@@ -83,7 +83,6 @@ namespace UnityEngine
 
 	public enum NetworkReachability
 	{
-		NotReachable,
 		ReachableViaLocalAreaNetwork
 	}
 
