@@ -65,10 +65,8 @@ public class MenuController : MonoBehaviour
 			pointer = InitButtonIndex;
 			buttons[pointer].SetState((int)UIButton.CONTROL_STATE.ACTIVE);
 		}
-		else if(SingletonMonoBehaviour<SlideState>.Instance.JustClosed())
+		else if(SingletonMonoBehaviour<SlideState>.Instance.JustClosed() && pointer >= 0)
 		{
-			// Needs pointer to be a valid index; it is set on open, so closing before any open
-			// would index out of range.
 			buttons[pointer].SetState((int)UIButton.CONTROL_STATE.NORMAL);
 		}
 		

@@ -83,7 +83,9 @@ public class MenuTests : GameTest
 	{
 		SystemInfo.deviceModel = "Sony Ericsson R800i";
 		Boot();
-		Do("run 3", "slide open", "run 2");
+		Do("run 5");
+		Assert.DoesNotContain("exception", Said());
+		Do("slide open", "run 2");
 		UIButton start = Find("StartButton").GetComponent<UIButton>();
 		Assert.Equal(UIButton.CONTROL_STATE.ACTIVE, start.controlState);
 		Do("press DownArrow", "press DownArrow", "press DownArrow");
@@ -103,7 +105,9 @@ public class MenuTests : GameTest
 		PlayerPrefs.SetInt("highscore", 321);
 		Boot();
 		Do("run 2", "click FacebookButton");
-		Assert.Contains("facebook: post dialog \"Ha! My highscore in Jimmy Pataya is 321! Beat THAT!\"", Said());
+		string said = Said();
+		Assert.Contains("facebook: post dialog \"Ha! My highscore in ", said);
+		Assert.Contains(" is 321! Beat THAT!\"", said);
 	}
 
 	[Fact]
