@@ -135,7 +135,7 @@ public static class Levels
 		factory.BigStar = ObstaclePrefab("Big Star");
 		factory.Helmet = ObstaclePrefab("Helmet");
 		factory.SpeedUp = ObstaclePrefab("Rocket");
-		factory.WooshParent = Make("Wooshes", root).transform;
+		factory.WooshParent = Make("Wooshes").transform;
 		GameObject woosh = MakePrefab("Woosh");
 		woosh.tag = "Woosh";
 		woosh.AddComponent<Woosh>();

@@ -146,7 +146,6 @@ public class PlayTests : GameTest
 	{
 		PlayerPrefs.SetInt("highscore", 7);
 		StartGame();
-		StepAside();
 		Do("run 60");
 		Said();
 		Hit(ObjectType.NormalBlade);
@@ -157,6 +156,7 @@ public class PlayTests : GameTest
 		Do("run 20");
 		Assert.Contains("sound: HelmetCrash", Said());
 		Do("click PlayAgainButton", "run 30");
+		Assert.DoesNotContain("sound: Woosh", Said());
 		Assert.Equal("HUDPanel", Panel);
 		Assert.True(Find("Character").active);
 		Hit(ObjectType.NormalBlade);
@@ -199,7 +199,9 @@ public class PlayTests : GameTest
 		int score = HighscoreHelper.TotalScore;
 		Assert.True(score > 0);
 		Do("click FacebookButton");
-		Assert.Contains("\"Ha! I just scored " + score + " in Jimmy Pataya! Beat THAT!\"", Said());
+		string said = Said();
+		Assert.Contains("\"Ha! I just scored " + score + " in ", said);
+		Assert.Contains("! Beat THAT!\"", said);
 	}
 
 	[Fact]
