@@ -90,7 +90,7 @@ public class ServiceTests : GameTest
 	static TwitterClient Tweeted()
 	{
 		TwitterClient client = new GameObject("TwitterClient").AddComponent<TwitterClient>();
-		client.MakeRequest("jimmy", "secret", "falling");
+		client.MakeRequest("player", "secret", "falling");
 		for (int i = 0; i < 500 && client != null; i++)
 		{
 			Engine.Step();
@@ -106,8 +106,8 @@ public class ServiceTests : GameTest
 		{
 			WWW.Redirect = service.Url;
 			Assert.True(Tweeted() == null);
-			Assert.Equal("POST /1/statuses/update.xml status=falling Basic amltbXk6c2VjcmV0", service.Awaited("statuses"));
-			Assert.Equal("jimmy", PlayerPrefs.GetString("twitter_username"));
+			Assert.Equal("POST /1/statuses/update.xml status=falling Basic cGxheWVyOnNlY3JldA==", service.Awaited("statuses"));
+			Assert.Equal("player", PlayerPrefs.GetString("twitter_username"));
 			Assert.Equal("secret", PlayerPrefs.GetString("twitter_password"));
 		}
 		WWW.Redirect = "http://127.0.0.1:9/";
