@@ -19,7 +19,7 @@ public class TwitterClient : MonoBehaviour {
 	
 	public static WWW UpdateStatus(string username,string password,string message)
     {  
-		byte[] emptyByte = stringToByteArray("status=" + message);
+		byte[] emptyByte = stringToByteArray("status=" + WWW.EscapeURL(message));
 		
 		Hashtable header = new Hashtable();
 		
@@ -27,7 +27,7 @@ public class TwitterClient : MonoBehaviour {
 		header.Add("Authorization", "Basic " + encodeTo64(username + ":" + password));
 		
 		PlayerPrefs.SetString("twitter_username", username);
-		PlayerPrefs.SetString("twitter_password", password);
+		PlayerPrefs.DeleteKey("twitter_password");
 		
 		return new WWW(twitterApiUrl, emptyByte, header); 
    }

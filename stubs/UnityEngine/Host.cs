@@ -174,6 +174,17 @@ namespace UnityEngine
 		private static void Set(string key, string value)
 		{
 			Values[key] = value;
+			Save();
+		}
+
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+			Save();
+		}
+
+		private static void Save()
+		{
 			var lines = new List<string>();
 			foreach (var pair in Values)
 			{

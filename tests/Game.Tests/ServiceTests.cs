@@ -90,7 +90,7 @@ public class ServiceTests : GameTest
 	static TwitterClient Tweeted()
 	{
 		TwitterClient client = new GameObject("TwitterClient").AddComponent<TwitterClient>();
-		client.MakeRequest("player", "secret", "falling");
+		client.MakeRequest("player", "secret", "falling & 2+2=4%");
 		for (int i = 0; i < 500 && client != null; i++)
 		{
 			Engine.Step();
@@ -100,15 +100,16 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void TwitterClientPostsWithBasicAuthorizationKeepsTheLoginAndGoesAwayOnceDone()
+	public void TwitterClientPostsTheEscapedStatusWithBasicAuthorizationKeepsNoPasswordAndGoesAwayOnceDone()
 	{
 		using (Service service = new Service())
 		{
+			PlayerPrefs.SetString("twitter_password", "secret");
 			WWW.Redirect = service.Url;
 			Assert.True(Tweeted() == null);
-			Assert.Equal("POST /1/statuses/update.xml status=falling Basic cGxheWVyOnNlY3JldA==", service.Awaited("statuses"));
+			Assert.Equal("POST /1/statuses/update.xml status=falling+%26+2%2B2%3D4%25 Basic cGxheWVyOnNlY3JldA==", service.Awaited("statuses"));
 			Assert.Equal("player", PlayerPrefs.GetString("twitter_username"));
-			Assert.Equal("secret", PlayerPrefs.GetString("twitter_password"));
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("twitter_password"));
 		}
 		WWW.Redirect = "http://127.0.0.1:9/";
 		Assert.True(Tweeted() == null);
