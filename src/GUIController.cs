@@ -191,6 +191,7 @@ public class GUIController : MonoBehaviour
     {
         AdMobAndroid.hideBanner(false);
         _playButtonClick();
+        Time.timeScale = _oldTimeScale;
         Application.LoadLevel("StartMenu");
     }
 
@@ -251,7 +252,7 @@ public class GUIController : MonoBehaviour
         score.text = HighscoreHelper.TotalScore.ToString();
 
         TextMesh high = GameObject.Find("TxtHighscore").GetComponent<TextMesh>();
-        high.text = HighscoreHelper.HighestScore.ToString();
+        high.text = Mathf.Max(HighscoreHelper.HighestScore, HighscoreHelper.TotalScore).ToString();
 
         HighscoreHelper.SubmitHighscore(HighscoreHelper.TotalScore);
     }

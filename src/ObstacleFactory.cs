@@ -275,10 +275,10 @@ public class ObstacleFactory : MonoBehaviour
 	private void LoadNextScenarioPool()
 	{
 		// Pool batch k starts at k * Scenarios.Length; with a batch size of 4, batch 2 starts at
-		// index 8. When that passes the end it wraps to batch 1, so batch 0 is used only at the
-		// start of a run.
+		// index 8. When that batch would pass the end it wraps to batch 1, so batch 0 is used only
+		// at the start of a run.
 		int scenarioInPoolIndex = scenarioPoolCounter * Scenarios.Length;
-		if(scenarioInPoolIndex >= ScenarioPool.Length)
+		if(scenarioInPoolIndex + Scenarios.Length > ScenarioPool.Length)
 		{
 			scenarioPoolCounter = 1; //skip the first pool when starting over
 			scenarioInPoolIndex = scenarioPoolCounter * Scenarios.Length; 
@@ -336,7 +336,7 @@ public class ObstacleFactory : MonoBehaviour
 			first = EditorScenario;
 		}
 		
-		CurrentScenario = first;
+		CurrentScenario = first.Copy();
 		CurrentScenario.RandomizeNrOfPlatforms();
 		//load fake scenario
 		PreviousScenario = new Scenario(string.Empty, Spawntype.Distributed, 0f, 0, 0f, 0 , 0 , 0, 0, 0);
@@ -346,9 +346,9 @@ public class ObstacleFactory : MonoBehaviour
 		//sort scenario's
 		RandomizeScenarioPlayingOrder();
 		
-		// Batch 0 is already loaded, so the index and pool counter start at 1: the first scenario
-		// change takes the shuffled entry at index 1, and the next batch loaded is batch 1.
-		currentScenarioIndex = 1;
+		// Batch 0 is already loaded, so the pool counter starts at 1 and the index at 0: the first
+		// scenario change takes the shuffled entry at index 1, and the next batch loaded is batch 1.
+		currentScenarioIndex = 0;
 		scenarioPoolCounter = 1;
 		StartCoroutine(AdjustSpeed(PreviousScenario.Speed, CurrentScenario.Speed ,3));
 	}

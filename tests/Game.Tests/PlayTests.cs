@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +49,22 @@ public class PlayTests : GameTest
 		Assert.Contains("sound: Intermezzo", said);
 		Assert.Contains("sound: Woosh", said);
 		Assert.DoesNotContain("stack size", said);
+	}
+
+	[Fact]
+	public void APoolOfPartBatchesWrapsToTheSecondBatchAndPlaysOn()
+	{
+		StartGame();
+		StepAside();
+		ObstacleFactory factory = Find("Obstacle Spawner").GetComponent<ObstacleFactory>();
+		factory.ScenarioPool = factory.ScenarioPool.Concat(factory.ScenarioPool.Take(2)).ToArray();
+		int changes = 0;
+		for (int frame = 0; frame < 6000 && changes < 8; frame++)
+		{
+			Engine.Step();
+			changes += Regex.Matches(Said(), "sound: Intermezzo").Count;
+		}
+		Assert.Equal(8, changes);
 	}
 
 	[Fact]
@@ -205,10 +223,12 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void ARunStartedAfterPauseAndMenuHasTimeRunningAndAScoreFromZero()
+	public void TheMenuAndARunStartedAfterPauseAndMenuHaveTimeRunningAndAScoreFromZero()
 	{
 		StartGame();
-		Do("run 60", "click PauseButton", "click IngameMenuButton", "run 1", "click StartButton", "click PlayButton", "run 1");
+		Do("run 60", "click PauseButton", "click IngameMenuButton", "run 1");
+		Assert.Equal(1, Time.timeScale);
+		Do("click StartButton", "click PlayButton", "run 1");
 		Assert.Equal(1, Time.timeScale);
 		Assert.InRange(HighscoreHelper.TotalScore, 0, 1);
 	}
