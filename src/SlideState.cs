@@ -16,6 +16,7 @@ public class SlideState : SingletonMonoBehaviour<SlideState> {
 	
 	void Awake()
 	{
+		base.Awake();
 		if((SystemInfo.deviceModel.Contains("Sony Ericsson") && SystemInfo.deviceModel.Contains("R800")) || (SystemInfo.deviceModel.Contains("Z1i")))
         {
             PlayerPrefs.SetInt("SonyEricssonDevice", 1);

@@ -79,12 +79,14 @@ public class Tracker : MonoBehaviour {
 		WWW webReq = new WWW(reqStr);
 		
 		while(!webReq.isDone) {}
+		webReq.Dispose();
 	}
 	
 	private IEnumerator doRequest(string url) {
 		WWW webReq = new WWW(url);
 		
 		yield return webReq;
+		webReq.Dispose();
 	}
 	
 	private string getArgs(Hashtable args) {

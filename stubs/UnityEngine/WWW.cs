@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static string Redirect;
 
 		private volatile bool done;
+		private readonly HttpRequestMessage request;
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -26,7 +27,7 @@ namespace UnityEngine
 			{
 				url = Redirect.TrimEnd('/') + new Uri(url).PathAndQuery;
 			}
-			var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+			request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null)
 			{
 				request.Content = new ByteArrayContent(postData);
@@ -46,6 +47,12 @@ namespace UnityEngine
 		public bool isDone
 		{
 			get { return done; }
+		}
+
+		/// <summary>Releases the request and its form bytes.</summary>
+		public void Dispose()
+		{
+			request.Dispose();
 		}
 
 		public static string EscapeURL(string s)
