@@ -346,9 +346,10 @@ public class ObstacleFactory : MonoBehaviour
 		//sort scenario's
 		RandomizeScenarioPlayingOrder();
 		
-		// Batch 0 is already loaded, so the pool counter starts at 1 and the index at 0: the first
-		// scenario change takes the shuffled entry at index 1, and the next batch loaded is batch 1.
-		currentScenarioIndex = 0;
+		// Batch 0 is already loaded, so the pool counter starts at 1 and the index one before the
+		// batch: the first scenario change takes the shuffled entry at index 0, and the next batch
+		// loaded is batch 1.
+		currentScenarioIndex = -1;
 		scenarioPoolCounter = 1;
 		StartCoroutine(AdjustSpeed(PreviousScenario.Speed, CurrentScenario.Speed ,3));
 	}

@@ -59,12 +59,12 @@ public class PlayTests : GameTest
 		ObstacleFactory factory = Find("Obstacle Spawner").GetComponent<ObstacleFactory>();
 		factory.ScenarioPool = factory.ScenarioPool.Concat(factory.ScenarioPool.Take(2)).ToArray();
 		int changes = 0;
-		for (int frame = 0; frame < 6000 && changes < 8; frame++)
+		for (int frame = 0; frame < 6000 && changes < 9; frame++)
 		{
 			Engine.Step();
 			changes += Regex.Matches(Said(), "sound: Intermezzo").Count;
 		}
-		Assert.Equal(8, changes);
+		Assert.Equal(9, changes);
 	}
 
 	[Fact]
