@@ -134,19 +134,19 @@ public class GUIController : MonoBehaviour
             // The button state is only set while SlideState reports open; otherwise only the
             // active flags change.
             if( SlideState.Instance.IsOpen() )
-                SoundToggleOn.SetState(2);
+                SoundToggleOn.SetState((int)UIButton.CONTROL_STATE.ACTIVE);
             soundToggleOffGO.active = false;
             if( SlideState.Instance.IsOpen() )
-                SoundToggleOff.SetState(0);
+                SoundToggleOff.SetState((int)UIButton.CONTROL_STATE.NORMAL);
         }
         else
         {
             soundToggleOffGO.active = true;
             if( SlideState.Instance.IsOpen() )
-                SoundToggleOff.SetState(2);
+                SoundToggleOff.SetState((int)UIButton.CONTROL_STATE.ACTIVE);
             soundToggleOnGO.active = false;
             if( SlideState.Instance.IsOpen() )
-                SoundToggleOn.SetState(0);
+                SoundToggleOn.SetState((int)UIButton.CONTROL_STATE.NORMAL);
         }
     }
 
