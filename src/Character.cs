@@ -48,7 +48,7 @@ public class Character : MonoBehaviour
         AudioManager.GetAudioManager().PlayStartGameSound();
         
         localTransform = transform;
-        localRigidBody = (Rigidbody)rigidbody;
+        localRigidBody = rigidbody;
 
         originalTransform = localTransform;
 

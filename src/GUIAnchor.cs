@@ -25,7 +25,7 @@ class GUIAnchor : MonoBehaviour
         // no need to move if we are center anchored
         if(Anchor == AnchorPosition.Center) return;
 
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         float worldWidth = DesignHeight * ratio;
 
         // Half the extra world width on each side; e.g. 1366x768 gives worldWidth 1366 and 171 to

@@ -25,7 +25,7 @@ class GUIAnchorViewportSpace : MonoBehaviour
         // no need to move if we are center anchored
         if(Anchor == AnchorPosition.Center) return;
 
-        float ratio = (float)Screen.height / (float)Screen.width;
+        float ratio = (float)Screen.height / Screen.width;
 
         float designRatio = DesignHeight / DesignWidth;
 
