@@ -235,18 +235,16 @@ public class Character : MonoBehaviour
     IEnumerator SetSpeedMultiplier( float multiplier, float scoreMultiplier)
     {
         float oldMulti = ObstacleFactory.SpeedMultiplier;
-        float newMulti = multiplier;
 
         float oldScoreMultiplier = currentScoreMultiplier;
-        float newScoreMultiplier = scoreMultiplier;
 
         float currentChangeTime = 0;
         float speedChangeTime = 1;
         while ( currentChangeTime < speedChangeTime )
         {
             float progress = currentChangeTime / speedChangeTime;
-            ObstacleFactory.SpeedMultiplier = Mathf.Lerp(oldMulti,newMulti,progress);
-            currentScoreMultiplier = Mathf.Lerp(oldScoreMultiplier, newScoreMultiplier, progress);
+            ObstacleFactory.SpeedMultiplier = Mathf.Lerp(oldMulti,multiplier,progress);
+            currentScoreMultiplier = Mathf.Lerp(oldScoreMultiplier, scoreMultiplier, progress);
             
             currentChangeTime += Time.deltaTime;
             yield return null;

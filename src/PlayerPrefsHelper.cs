@@ -24,25 +24,16 @@ public static class PlayerPrefsHelper
 	
 	public static int GetInt( string key )
 	{
-		int value = 0;		
-		value = PlayerPrefs.GetInt(key);		
-				
-		return value;
+		return PlayerPrefs.GetInt(key);
 	}
 	
 	public static float GetFloat( string key )
 	{
-		float value = 0;		
-		value = PlayerPrefs.GetFloat(key);
-				
-		return value;
+		return PlayerPrefs.GetFloat(key);
 	}
 	
 	public static string GetString( string key )
 	{
-		string value = string.Empty;		
-		value = PlayerPrefs.GetString(key);		
-				
-		return value;
+		return PlayerPrefs.GetString(key);
 	}
 }

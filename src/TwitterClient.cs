@@ -43,8 +43,7 @@ public class TwitterClient : MonoBehaviour {
 	private static string encodeTo64(string toEncode)
     {
 		byte[] toEncodeAsBytes = stringToByteArray(toEncode); 
-		string returnValue = System.Convert.ToBase64String(toEncodeAsBytes);
-		return returnValue;
+		return System.Convert.ToBase64String(toEncodeAsBytes);
     }
 	
 	
