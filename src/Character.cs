@@ -94,8 +94,8 @@ public class Character : MonoBehaviour
 
         if (other.gameObject.tag == "Woosh")
         {
-            Woosh o = (Woosh)other.GetComponent(typeof(Woosh));
-            o.OnCollideWithCharacter();
+            Woosh woosh = (Woosh)other.GetComponent(typeof(Woosh));
+            woosh.OnCollideWithCharacter();
             return;
         }
 
@@ -105,10 +105,10 @@ public class Character : MonoBehaviour
             return;
         }
 
-        Obstacle o1 = (Obstacle)other.gameObject.GetComponent(typeof (Obstacle));
+        Obstacle obstacle = (Obstacle)other.gameObject.GetComponent(typeof (Obstacle));
         ObstacleFeedback oFeedback = (ObstacleFeedback)other.gameObject.GetComponent(typeof (ObstacleFeedback));
 
-        switch (o1.Type)
+        switch (obstacle.Type)
         {
             //Tot in de vriezer:
             case ObjectType.NormalBlade:

@@ -19,7 +19,7 @@ public class TwitterClient : MonoBehaviour {
 	
 	public static WWW UpdateStatus(string username,string password,string message)
     {  
-		byte[] emptyByte = stringToByteArray("status=" + WWW.EscapeURL(message));
+		byte[] formData = stringToByteArray("status=" + WWW.EscapeURL(message));
 		
 		Hashtable header = new Hashtable();
 		
@@ -29,7 +29,7 @@ public class TwitterClient : MonoBehaviour {
 		PlayerPrefs.SetString("twitter_username", username);
 		PlayerPrefs.DeleteKey("twitter_password");
 		
-		return new WWW(twitterApiUrl, emptyByte, header); 
+		return new WWW(twitterApiUrl, formData, header); 
    }
 	
 	//This function converts string to byte array
