@@ -424,7 +424,7 @@ public class ObstacleFactory : MonoBehaviour
 			SpawnObject(p.Object7, 7);
 			SpawnObject(p.Object8, 8);
 			
-			if(arePlatforms(p.Object1,p.Object2,p.Object3,p.Object4,p.Object5,p.Object6,p.Object7,p.Object8))
+			if(containsBlade(p.Object1,p.Object2,p.Object3,p.Object4,p.Object5,p.Object6,p.Object7,p.Object8))
 			{		
 				SpawnWooshCollider();
 			}
@@ -438,7 +438,7 @@ public class ObstacleFactory : MonoBehaviour
 	/// <summary>
 	/// True when at least one entry is a normal or special blade.
 	/// </summary>
-	bool arePlatforms(params ObjectType[] types)
+	bool containsBlade(params ObjectType[] types)
 	{
 		bool result = false;
 		foreach (var type in types)
