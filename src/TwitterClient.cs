@@ -23,7 +23,7 @@ public class TwitterClient : MonoBehaviour {
 		
 		Hashtable header = new Hashtable();
 		
-		// Hashtable variable isow required for providing the Twitter username and password for Basic Authentication
+		// Hashtable variable is now required for providing the Twitter username and password for Basic Authentication
 		header.Add("Authorization", "Basic " + encodeTo64(username + ":" + password));
 		
 		PlayerPrefs.SetString("twitter_username", username);
